@@ -18,7 +18,7 @@ var db = Database.Open("eShop");
         // Counts every matching row just to test for existence; any count above zero means the
         // title is taken. The title is passed as a parameter, so quotes in it cannot alter the
         // SQL.
-        return db.Query(selectQueryString, @categoryTitle).Count() > 0;
+        return (db.Query(selectQueryString, @categoryTitle) ?? Enumerable.Empty<object>()).Count() > 0;
     }
 
 /// <summary>
@@ -28,7 +28,7 @@ var db = Database.Open("eShop");
 public static bool CategoryIsEmpty(string categoryId) {
 var db = Database.Open("eShop");
         var selectQueryString = "SELECT ProductID FROM Products WHERE Category = @0";
-        return db.Query(selectQueryString, @categoryId).Count() == 0;
+        return (db.Query(selectQueryString, @categoryId) ?? Enumerable.Empty<object>()).Count() == 0;
     }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {
@@ -166,7 +166,7 @@ var db = Database.Open("eShop");
         {
             // Each entry of the returned list is the full row set of one query, not a single row;
             // an unknown ID adds an empty set rather than being skipped.
-            pSingleProductInfo = db.Query(pSelectQueryString, pID);
+            pSingleProductInfo = db.Query(pSelectQueryString, pID) ?? Enumerable.Empty<object>();
             pProductsInfo.Add(pSingleProductInfo);
         }
         return pProductsInfo;
