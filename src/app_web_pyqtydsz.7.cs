@@ -13,12 +13,13 @@ using WebMatrix.WebData;
 
 public class Admin : System.Web.WebPages.HelperPage {
 public static bool CategoryExists(string categoryTitle) {
-var db = Database.Open("eShop");
+using (var db = Database.Open("eShop")) {
         var selectQueryString = "SELECT Id FROM Categories WHERE Title = @0";
         // Counts every matching row just to test for existence; any count above zero means the
         // title is taken. The title is passed as a parameter, so quotes in it cannot alter the
         // SQL.
         return (db.Query(selectQueryString, @categoryTitle) ?? Enumerable.Empty<object>()).Count() > 0;
+}
     }
 
 /// <summary>
@@ -26,9 +27,10 @@ var db = Database.Open("eShop");
 /// a string. A category with no products, or a value matching nothing, both return true.
 /// </summary>
 public static bool CategoryIsEmpty(string categoryId) {
-var db = Database.Open("eShop");
+using (var db = Database.Open("eShop")) {
         var selectQueryString = "SELECT ProductID FROM Products WHERE Category = @0";
         return (db.Query(selectQueryString, @categoryId) ?? Enumerable.Empty<object>()).Count() == 0;
+}
     }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {
@@ -156,7 +158,7 @@ WriteLiteralTo(__razor_helper_writer, "\r\n    </p>\r\n  </div>\r\n");
 /// dictionary returns an empty list.
 /// </summary>
 public static System.Object getProductsForOrder(Dictionary<string,int> pIDs) {
-var db = Database.Open("eShop");
+using (var db = Database.Open("eShop")) {
         List<System.Object> pProductsInfo = new List<System.Object>();
         string pSelectQueryString = "SELECT Name, Price FROM Products WHERE ProductID = @0";
         System.Object pSingleProductInfo = null;
@@ -170,6 +172,7 @@ var db = Database.Open("eShop");
             pProductsInfo.Add(pSingleProductInfo);
         }
         return pProductsInfo;
+}
     }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {

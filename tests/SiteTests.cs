@@ -19,6 +19,8 @@ public sealed class Site : IDisposable
             "INSERT INTO Products VALUES (1, 'Novel', 12, '1'), (2, 'Atlas', 30, '1');" +
             "INSERT INTO UserProfile VALUES (1, 'ann&co'), (2, 'boss'), (3, 'both'), (4, 'nobody');" +
             "INSERT INTO webpages_UsersInRoles VALUES (1, 1), (2, 2), (3, 1), (3, 2);");
+        // A large nursery keeps the server's collector, and so finalizers, from closing what a page left open.
+        Environment.SetEnvironmentVariable("MONO_GC_PARAMS", "nursery-size=64m");
         script = Process.Start(Path.Combine(Root, "start.sh"))!;
         for (var deadline = DateTime.Now.AddMinutes(4); ; Thread.Sleep(1000))
         {
@@ -40,6 +42,17 @@ public sealed class Site : IDisposable
         return response.Content.ReadAsStringAsync().Result;
     }
 
+    // Counts the handles that running processes hold on the site's database.
+    public int DatabaseHandles()
+    {
+        var db = Path.Combine(Root, "App_Data", "eShop.db");
+        var count = 0;
+        foreach (var process in Process.GetProcesses())
+            try { count += Directory.GetFiles($"/proc/{process.Id}/fd").Count(fd => new FileInfo(fd).LinkTarget == db); }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { }
+        return count;
+    }
+
     public void Dispose()
     {
         Run("kill", script.Id.ToString());
@@ -52,14 +65,18 @@ public class SiteTests(Site site) : IClassFixture<Site>
     [Fact]
     public void CategoryExistsOnlyForATakenTitle()
     {
+        var open = site.DatabaseHandles();
         Assert.Contains("CategoryExists: True", site.Get("title=Books", null));
+        Assert.InRange(site.DatabaseHandles(), 0, open);
         Assert.Contains("CategoryExists: False", site.Get("title=Games", null));
     }
 
     [Fact]
     public void CategoryIsEmptyOnlyWithoutProducts()
     {
+        var open = site.DatabaseHandles();
         Assert.Contains("CategoryIsEmpty: False", site.Get("category=1", null));
+        Assert.InRange(site.DatabaseHandles(), 0, open);
         Assert.Contains("CategoryIsEmpty: True", site.Get("category=2", null));
     }
 
@@ -107,5 +124,8 @@ public class SiteTests(Site site) : IClassFixture<Site>
     {
         var page = site.Get("ids=2,99,1", null);
         Assert.Contains("<p>Atlas 30</p>  <p>Novel 12</p>", page);
+        var open = site.DatabaseHandles();
+        Assert.Contains("<p>Novel 12</p>", site.Get("ids=1", null));
+        Assert.InRange(site.DatabaseHandles(), 0, open);
     }
 }
