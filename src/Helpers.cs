@@ -34,7 +34,7 @@ using (var db = Database.Open("eShop")) {
     }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {
-        return ((System.Web.HttpApplication)(Context.ApplicationInstance));
+        return Context.ApplicationInstance;
     }
 }
 }
@@ -122,7 +122,7 @@ WriteLiteralTo(__razor_helper_writer, ">Home</a>    \r\n");
 }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {
-        return ((System.Web.HttpApplication)(Context.ApplicationInstance));
+        return Context.ApplicationInstance;
     }
 }
 }
@@ -176,7 +176,7 @@ using (var db = Database.Open("eShop")) {
     }
 protected static System.Web.HttpApplication ApplicationInstance {
     get {
-        return ((System.Web.HttpApplication)(Context.ApplicationInstance));
+        return Context.ApplicationInstance;
     }
 }
 }
