@@ -18,7 +18,7 @@ using (var db = Database.Open("eShop")) {
         // Counts every matching row just to test for existence; any count above zero means the
         // title is taken. The title is passed as a parameter, so quotes in it cannot alter the
         // SQL.
-        return (db.Query(selectQueryString, @categoryTitle) ?? Enumerable.Empty<object>()).Count() > 0;
+        return (db.Query(selectQueryString, categoryTitle) ?? Enumerable.Empty<object>()).Count() > 0;
 }
     }
 
@@ -29,7 +29,7 @@ using (var db = Database.Open("eShop")) {
 public static bool CategoryIsEmpty(string categoryId) {
 using (var db = Database.Open("eShop")) {
         var selectQueryString = "SELECT ProductID FROM Products WHERE Category = @0";
-        return (db.Query(selectQueryString, @categoryId) ?? Enumerable.Empty<object>()).Count() == 0;
+        return (db.Query(selectQueryString, categoryId) ?? Enumerable.Empty<object>()).Count() == 0;
 }
     }
 protected static System.Web.HttpApplication ApplicationInstance {
