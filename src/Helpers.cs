@@ -161,15 +161,13 @@ public static System.Object getProductsForOrder(Dictionary<string,int> pIDs) {
 using (var db = Database.Open("eShop")) {
         List<System.Object> pProductsInfo = new List<System.Object>();
         string pSelectQueryString = "SELECT Name, Price FROM Products WHERE ProductID = @0";
-        System.Object pSingleProductInfo = null;
         // Products are looked up in key order of the dictionary; the int values are never read, so
         // quantities do not reach the result.
         foreach (string pID in pIDs.Keys)
         {
             // Each entry of the returned list is the full row set of one query, not a single row;
             // an unknown ID adds an empty set rather than being skipped.
-            pSingleProductInfo = db.Query(pSelectQueryString, pID) ?? Enumerable.Empty<object>();
-            pProductsInfo.Add(pSingleProductInfo);
+            pProductsInfo.Add(db.Query(pSelectQueryString, pID) ?? Enumerable.Empty<object>());
         }
         return pProductsInfo;
 }
